@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts in an empty world with its own data folder, and reads what the game writes.
+public abstract class WorldTest : IDisposable
+{
+	protected readonly StringWriter Output = new StringWriter();
+	protected readonly string DataDir = Directory.CreateTempSubdirectory().FullName;
+
+	protected WorldTest()
+	{
+		Host.Reset();
+		Host.Out = Output;
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.Delete(DataDir, true);
+	}
+}
