@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class SaveGameTest : WorldTest
@@ -8,18 +9,15 @@ public class SaveGameTest : WorldTest
 	[Fact]
 	public void FirstStartWritesDefaultsAndNextStartReadsAChangeBack()
 	{
-		SaveGame.Instance.Load();
-		Assert.True(File.Exists(SaveFile));
-		Assert.True(SaveGame.Instance.SaveGameData.musicOn);
+		Start();
+		Assert.Contains("\"musicOn\":true", File.ReadAllText(SaveFile));
 
-		SaveGame.Instance.SaveGameData.musicOn = false;
-		SaveGame.Instance.SaveGameData.levelHiScore[2] = 1234;
-		SaveGame.Instance.Save(true);
-
-		UnityEngine.Host.Reset();
-		SaveGame.Instance.Load();
-		Assert.False(SaveGame.Instance.SaveGameData.musicOn);
-		Assert.Equal(1234, SaveGame.Instance.SaveGameData.levelHiScore[2]);
+		Run("toggle Music", "press Play");
+		Host.Reset();
+		Output.GetStringBuilder().Clear();
+		Start();
+		Assert.False(GameGlobals.Instance.MusicOn);
+		Assert.Contains("mixer: musicVol = -80", Output.ToString());
 	}
 
 	[Theory]
@@ -28,21 +26,22 @@ public class SaveGameTest : WorldTest
 	public void EmptyOrMalformedFileGivesDefaultsWrittenAtOnce(string text)
 	{
 		File.WriteAllText(SaveFile, text);
-		SaveGame.Instance.Load();
-		Assert.True(SaveGame.Instance.SaveGameData.musicOn);
-		Assert.Equal(18, SaveGame.Instance.SaveGameData.levelHiScore.Length);
+		Start();
+		Assert.True(GameGlobals.Instance.MusicOn);
+		Assert.Equal(18, GameGlobals.Instance.SaveGame.SaveGameData.levelHiScore.Length);
 		Assert.Contains("\"musicOn\":true", File.ReadAllText(SaveFile));
 	}
 
 	[Fact]
 	public void SaveWritesOnlyWhenDirtyOrForced()
 	{
-		SaveGame.Instance.Load();
-		SaveGame.Instance.SaveGameData.currentLevel = 5;
-		SaveGame.Instance.Save();
+		Start();
+		var saveGame = GameGlobals.Instance.SaveGame;
+		saveGame.SaveGameData.currentLevel = 5;
+		saveGame.Save();
 		Assert.Contains("\"currentLevel\":0", File.ReadAllText(SaveFile));
-		SaveGame.Instance.Dirty = true;
-		SaveGame.Instance.Save();
+		saveGame.Dirty = true;
+		saveGame.Save();
 		Assert.Contains("\"currentLevel\":5", File.ReadAllText(SaveFile));
 	}
 }

@@ -18,6 +18,20 @@ public abstract class WorldTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 	}
 
+	// Starts the player at Start and runs until the menu is up.
+	protected void Start()
+	{
+		Scenes.Register();
+		Host.Load("Start");
+		Run("wait 0.1");
+	}
+
+	protected void Run(params string[] commands)
+	{
+		foreach (var command in commands)
+			Player.Run(command);
+	}
+
 	public void Dispose()
 	{
 		Host.Reset();

@@ -1,0 +1,124 @@
+// The scenes, set up in code as the Unity scenes would be: what the scripts' fields name, with
+// blank placeholder art (a sprite named after what it shows), the UI wired to the handlers.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+	static readonly string[] SoundKeys = { "click", "branch", "wood1", "wood2", "wood3", "tileselect", "match", "combo", "hint", "bomb", "shuffle", "timetick", "win", "fail" };
+	static readonly Dictionary<string, AudioClip> Clips = new Dictionary<string, AudioClip>();
+
+	public static void Register()
+	{
+		Host.Scenes["Start"] = StartScene;
+		Host.Scenes["Menu"] = Menu;
+		Host.Scenes["Help"] = () => Camera();
+	}
+
+	static void StartScene()
+	{
+		Camera();
+		var mixer = new AudioMixer { name = "Mixer" };
+		var go = new GameObject("GameGlobals");
+		var sfx = go.AddComponent<AudioSource>();
+		sfx.outputAudioMixerGroup = new AudioMixerGroup { name = "sound", audioMixer = mixer };
+		var music = go.AddComponent<AudioSource>();
+		music.outputAudioMixerGroup = new AudioMixerGroup { name = "music", audioMixer = mixer };
+		var globals = go.AddComponent<GameGlobals>();
+		globals.Persistent = true;
+		Set(globals, "_sfxAudioSource", sfx);
+		Set(globals, "_sfx", SoundKeys.Select(key => new SFXEntry { key = key, clip = Clip(key) }).ToArray());
+		Set(go.AddComponent<MusicPlayer>(), "_musicAudioSource", music);
+		go.AddComponent<Ads>();
+	}
+
+	static void Menu()
+	{
+		Camera();
+		Show("Background", "menu background", null, 0, 0);
+		var menu = new GameObject("MenuController").AddComponent<MenuController>();
+		menu.menuMusic = Clip("menu");
+		menu.sound = Toggle("Sound", null, -7.5f, 4, menu.onSoundToggle);
+		menu.music = Toggle("Music", null, -6.3f, 4, menu.onMusicToggle);
+		Button("Play", null, 0, -1, menu.onPlayButton);
+		Button("Help", null, 0, -2.5f, menu.onHelpButton);
+		menu.fader = Fader();
+	}
+
+	// Sets a field that the scene serializes, private ones too.
+	static T Set<T>(T target, string field, object value)
+	{
+		for (var type = target.GetType(); type != null; type = type.BaseType)
+			if (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo info)
+			{
+				info.SetValue(target, value);
+				return target;
+			}
+		throw new System.MissingFieldException(field);
+	}
+
+	static AudioClip Clip(string name)
+	{
+		if (!Clips.TryGetValue(name, out var clip))
+			Clips[name] = clip = new AudioClip { name = name };
+		return clip;
+	}
+
+	static Sprite Art(string name, float width = 1, float height = 1)
+	{
+		return new Sprite { name = name, bounds = new Bounds { size = new Vector3(width, height, 0) } };
+	}
+
+	static GameObject Make(string name, Transform parent, float x, float y)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go;
+	}
+
+	static SpriteRenderer Show(string name, string art, Transform parent, float x, float y)
+	{
+		var renderer = Make(name, parent, x, y).AddComponent<SpriteRenderer>();
+		renderer.sprite = Art(art);
+		return renderer;
+	}
+
+	static void Camera()
+	{
+		Make("Main Camera", null, 0, 0).AddComponent<Camera>().transform.localPosition = new Vector3(0, 0, -10);
+	}
+
+	static Button Button(string name, Transform parent, float x, float y, UnityAction onClick)
+	{
+		var go = Make(name, parent, x, y);
+		go.AddComponent<Image>();
+		go.AddComponent<Text>().text = name;
+		var button = go.AddComponent<Button>();
+		button.onClick.AddListener(onClick);
+		return button;
+	}
+
+	// The background shows when off (targetGraphic), the checkmark when on (graphic).
+	static Toggle Toggle(string name, Transform parent, float x, float y, UnityAction<bool> onValueChanged)
+	{
+		var toggle = Make(name, parent, x, y).AddComponent<Toggle>();
+		toggle.targetGraphic = Make(name + " off", toggle.transform, 0, 0).AddComponent<Image>();
+		toggle.graphic = Make(name + " on", toggle.transform, 0, 0).AddComponent<Image>();
+		toggle.onValueChanged.AddListener(onValueChanged);
+		return toggle;
+	}
+
+	// Full screen and clear until it fades out.
+	static Fader Fader()
+	{
+		var go = Make("Fader", null, 0, 0);
+		go.AddComponent<Image>().color = new Color(0, 0, 0, 0);
+		return go.AddComponent<Fader>();
+	}
+}
