@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Events;
@@ -18,6 +19,7 @@ public static class Scenes
 		Host.Scenes["Start"] = StartScene;
 		Host.Scenes["Menu"] = Menu;
 		Host.Scenes["Help"] = () => Camera();
+		Host.Scenes["Map"] = Map;
 	}
 
 	static void StartScene()
@@ -48,6 +50,46 @@ public static class Scenes
 		Button("Play", null, 0, -1, menu.onPlayButton);
 		Button("Help", null, 0, -2.5f, menu.onHelpButton);
 		menu.fader = Fader();
+	}
+
+	// 18 spots along a winding path, six a row.
+	static void Map()
+	{
+		Camera();
+		Show("Background", "map background", null, 0, 0);
+		var map = new GameObject("MapController").AddComponent<MapController>();
+		map.mapMusic = Clip("map");
+		map.lastSpotSprite = Art("last spot");
+		map.spots = new Spot[18];
+		for (int i = 0; i < 18; i++)
+		{
+			int row = i / 6, column = row % 2 == 0 ? i % 6 : 5 - i % 6;
+			var spot = Show("Spot" + (i + 1), "spot", null, -6.25f + column * 2.5f, 3 - row * 3).gameObject;
+			spot.AddComponent<BoxCollider2D>();
+			map.spots[i] = spot.AddComponent<Spot>();
+			map.spots[i].id = i;
+		}
+		map.hero = Show("Hero", "hero", null, 0, 0).gameObject;
+		map.menuButton = Button("Menu", null, 7.5f, 4, map.OnMenuButton).gameObject;
+		map.dialogBlockingLayer = Layer();
+
+		map.dialogLevel = Make("LevelDialog", null, 0, 0);
+		var levelDialog = map.dialogLevel.AddComponent<UI.LevelDialog>();
+		levelDialog.level = Label("Level", map.dialogLevel.transform, 0, 2);
+		levelDialog.time = Label("Time", map.dialogLevel.transform, -1, 1);
+		levelDialog.hint = Label("Hints", map.dialogLevel.transform, -1, 0);
+		levelDialog.bomb = Label("Bombs", map.dialogLevel.transform, 0, 0);
+		levelDialog.shuffle = Label("Shuffles", map.dialogLevel.transform, 1, 0);
+		levelDialog.hiScore = Label("HiScore", map.dialogLevel.transform, 1, 1);
+		Button("Play", map.dialogLevel.transform, 0, -1.5f, map.onPlayButton);
+		Button("Close", map.dialogLevel.transform, 2.5f, 2.5f, map.HideDialog);
+
+		map.dialogCongrats = Make("CongratsDialog", null, 0, 0);
+		Label("Congratulations", map.dialogCongrats.transform, 0, 1).text = "Congratulations!";
+		Button("CloseCongrats", map.dialogCongrats.transform, 0, -1.5f, map.HideDialog);
+
+		DialogAnimator(map.gameObject);
+		map.fader = Fader();
 	}
 
 	// Sets a field that the scene serializes, private ones too.
@@ -112,6 +154,28 @@ public static class Scenes
 		toggle.graphic = Make(name + " on", toggle.transform, 0, 0).AddComponent<Image>();
 		toggle.onValueChanged.AddListener(onValueChanged);
 		return toggle;
+	}
+
+	static TextMeshProUGUI Label(string name, Transform parent, float x, float y)
+	{
+		return Make(name, parent, x, y).AddComponent<TextMeshProUGUI>();
+	}
+
+	// Dims what lies under a dialog.
+	static GameObject Layer()
+	{
+		var go = Make("BlockingLayer", null, 0, 0);
+		go.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
+		return go;
+	}
+
+	// The dialogs' controller: Show plays ShowDialog, Hide plays HideDialog.
+	static void DialogAnimator(GameObject go)
+	{
+		go.AddComponent<Anim>();
+		var animator = go.AddComponent<Animator>();
+		animator.triggers["Show"] = "ShowDialog";
+		animator.triggers["Hide"] = "HideDialog";
 	}
 
 	// Full screen and clear until it fades out.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,25 @@ public abstract class WorldTest : IDisposable
 		Scenes.Register();
 		Host.Load("Start");
 		Run("wait 0.1");
+	}
+
+	// A save game written before the start.
+	protected void Save(Action<SaveGameData> change)
+	{
+		var data = new SaveGameData();
+		change(data);
+		File.WriteAllText(Path.Combine(DataDir, "saveGame.dat"), JsonUtility.ToJson(data));
+	}
+
+	protected static GameObject Find(string name)
+	{
+		return Host.Objects.Last(go => go.name == name);
+	}
+
+	protected void ClickOn(string name)
+	{
+		var at = Camera.main.WorldToScreenPoint(Find(name).transform.position);
+		Run(FormattableString.Invariant($"click {at.x} {at.y}"));
 	}
 
 	protected void Run(params string[] commands)
