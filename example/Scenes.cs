@@ -20,6 +20,7 @@ public static class Scenes
 		Host.Scenes["Menu"] = Menu;
 		Host.Scenes["Help"] = () => Camera();
 		Host.Scenes["Map"] = Map;
+		Host.Scenes["Play"] = Play;
 	}
 
 	static void StartScene()
@@ -90,6 +91,106 @@ public static class Scenes
 
 		DialogAnimator(map.gameObject);
 		map.fader = Fader();
+	}
+
+	// One tile kind for each pair of the largest level.
+	static void Play()
+	{
+		Camera();
+		Show("Background", "play background", null, 0, 0);
+		var play = new GameObject("PlayController").AddComponent<PlayController>();
+		var board = play.board = new GameObject("Board").AddComponent<Board>();
+		board.playController = play;
+		var kinds = LevelDefs.levelDefs.Max(level => level.data.Cast<int>().Count(cell => cell > 0)) / 2;
+		board.gameObject.AddComponent<TileFactory>().tilePrefabs = Enumerable.Range(1, kinds).Select(TilePrefab).ToArray();
+
+		board.highlights = new[] { Marker("Highlight1", "highlight", 0.7f, 0.85f), Marker("Highlight2", "highlight", 0.7f, 0.85f) };
+		board.hintHighlights = new[] { Marker("Hint1", "hint", 0.7f, 0.85f).AddComponent<HintHighlight>(), Marker("Hint2", "hint", 0.7f, 0.85f).AddComponent<HintHighlight>() };
+		board.explosions = new Explosion[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var explosion = Marker("Explosion" + (i + 1), "explosion", 1, 1);
+			explosion.AddComponent<Animator>();
+			board.explosions[i] = explosion.AddComponent<Explosion>();
+		}
+		board.dots = Enumerable.Range(1, 4).Select(i => Marker("Dot" + i, "dot", 0.2f, 0.2f)).ToArray();
+		board.hLines = new[] { Marker("HLine1", "horizontal line", 1, 0.1f), Marker("HLine2", "horizontal line", 1, 0.1f) };
+		board.vLines = new[] { Marker("VLine1", "vertical line", 0.1f, 1), Marker("VLine2", "vertical line", 0.1f, 1) };
+		board.comboInfo = new GameObject("Combo").AddComponent<ComboInfo>();
+		board.comboInfo.textMesh = board.comboInfo.gameObject.AddComponent<TextMeshPro>();
+
+		var gui = board.guiPanel = new GameObject("GUIPanel").AddComponent<GUIPanel>();
+		gui.pauseButton = Button("Pause", gui.transform, 7.8f, 4.3f, play.showPauseDialog);
+		gui.levelText = Make("LevelText", gui.transform, -7.8f, 4.3f).AddComponent<Text>();
+		gui.score = Counter("Score", gui.transform, -7.8f, 3, null);
+		gui.bonusHint = Counter("Hint", gui.transform, -7.8f, 1, board.onHintButton);
+		gui.bonusBomb = Counter("Bomb", gui.transform, -7.8f, -0.5f, board.onBombButton);
+		gui.bonusShuffle = Counter("Shuffle", gui.transform, -7.8f, -2, board.onShuffleButton);
+		gui.timeBar = Make("TimeBar", gui.transform, 7.8f, 0).AddComponent<TimeBar>();
+		gui.timeBar.mask = Make("TimeMask", gui.timeBar.transform, 0, 0).AddComponent<RectTransform>();
+		gui.timeBar.fill = Make("TimeFill", gui.timeBar.transform, 0, 0).AddComponent<RectTransform>();
+
+		play.gameMusic = Clip("game");
+		play.dialogBlockingLayer = Layer();
+		play.dialogPause = Make("PauseDialog", null, 0, 0);
+		Button("Continue", play.dialogPause.transform, 0, 1, play.onContinueButton);
+		Button("Restart", play.dialogPause.transform, 0, 0, play.onRestartButton);
+		Button("Menu", play.dialogPause.transform, 0, -1, play.onMenuButton);
+		play.sound = Toggle("Sound", play.dialogPause.transform, -0.6f, -2.2f, play.onSoundToggle);
+		play.music = Toggle("Music", play.dialogPause.transform, 0.6f, -2.2f, play.onMusicToggle);
+
+		play.dialogWin = Make("WinDialog", null, 0, 0);
+		var win = play.dialogWin.AddComponent<WinDialog>();
+		win.score = Label("WinScore", play.dialogWin.transform, 1, 2);
+		win.time = Label("WinTime", play.dialogWin.transform, 1, 1.4f);
+		win.level = Label("WinLevel", play.dialogWin.transform, 1, 0.8f);
+		win.combo = Label("WinCombo", play.dialogWin.transform, 1, 0.2f);
+		win.total = Label("WinTotal", play.dialogWin.transform, 1, -0.6f);
+		Button("Menu", play.dialogWin.transform, -1.5f, -2, play.onMenuButton);
+		Button("Restart", play.dialogWin.transform, 0, -2, play.onRestartButton);
+		Button("Next", play.dialogWin.transform, 1.5f, -2, play.onNextButton);
+
+		play.dialogFail = Make("FailDialog", null, 0, 0);
+		Button("Menu", play.dialogFail.transform, -1, -1, play.onMenuButton);
+		Button("Restart", play.dialogFail.transform, 1, -1, play.onRestartButton);
+
+		DialogAnimator(play.gameObject);
+		play.fader = Fader();
+	}
+
+	// A tile of one kind: it shows and hides, and its picture plays now and then.
+	static GameObject TilePrefab(int kind)
+	{
+		var go = Show("Tile" + kind, "tile" + kind, null, 0, 0).gameObject;
+		go.AddComponent<BoxCollider2D>().size = new Vector2(Tile.TILE_WIDTH, Tile.TILE_HEIGHT);
+		go.AddComponent<Tile>().value = kind;
+		go.AddComponent<Anim>();
+		go.AddComponent<Animator>();
+		var picture = Make("Pic", go.transform, 0, 0);
+		picture.AddComponent<Anim>();
+		var animator = picture.AddComponent<Animator>();
+		animator.triggers["Animate"] = "Play";
+		animator.next["Play"] = "Idle";
+		return Host.Prefab(go);
+	}
+
+	static GameObject Marker(string name, string art, float width, float height)
+	{
+		var renderer = Show(name, art, null, 0, 0);
+		renderer.sprite.bounds.size = new Vector3(width, height, 0);
+		return renderer.gameObject;
+	}
+
+	// An icon with a count under it; a button when it has a handler.
+	static IconWithText Counter(string name, Transform parent, float x, float y, UnityAction onClick)
+	{
+		var go = Make(name, parent, x, y);
+		go.AddComponent<Image>();
+		var counter = go.AddComponent<IconWithText>();
+		counter.text = Make(name + "Count", go.transform, 0, -0.5f).AddComponent<Text>();
+		if (onClick != null)
+			go.AddComponent<Button>().onClick.AddListener(onClick);
+		return counter;
 	}
 
 	// Sets a field that the scene serializes, private ones too.

@@ -842,10 +842,10 @@ public class Board : MonoBehaviour {
 
 	public void onShuffleButton() {
 		if(_state == eState.PAUSED) return;
-		_shuffleRunning = true;
-		clearHighlights();
-		clearHintHighlights();
 		if(_levelShuffle > 0) {
+			_shuffleRunning = true;
+			clearHighlights();
+			clearHintHighlights();
 			_levelShuffle--;
 			guiPanel.bonusShuffle.SetText(_levelShuffle.ToString());
             GameGlobals.Instance.PlaySound("shuffle");

@@ -11,6 +11,7 @@ public abstract class WorldTest : IDisposable
 {
 	protected readonly StringWriter Output = new StringWriter();
 	protected readonly string DataDir = Directory.CreateTempSubdirectory().FullName;
+	readonly Level[] _levels = (Level[])LevelDefs.levelDefs.Clone();
 
 	protected WorldTest()
 	{
@@ -40,9 +41,13 @@ public abstract class WorldTest : IDisposable
 		return Host.Objects.Last(go => go.name == name);
 	}
 
-	protected void ClickOn(string name)
+	protected void ClickOn(string name) { Click(Find(name)); }
+
+	protected void Click(Component component) { Click(component.gameObject); }
+
+	protected void Click(GameObject go)
 	{
-		var at = Camera.main.WorldToScreenPoint(Find(name).transform.position);
+		var at = Camera.main.WorldToScreenPoint(go.transform.position);
 		Run(FormattableString.Invariant($"click {at.x} {at.y}"));
 	}
 
@@ -55,6 +60,7 @@ public abstract class WorldTest : IDisposable
 	public void Dispose()
 	{
 		Host.Reset();
+		_levels.CopyTo(LevelDefs.levelDefs, 0);
 		Directory.Delete(DataDir, true);
 	}
 }
