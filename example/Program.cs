@@ -88,6 +88,13 @@ public static class Player
 				shown.Add(string.Format(CultureInfo.InvariantCulture, "anchored ({0:0.#}, {1:0.#})", rect.anchoredPosition.x, rect.anchoredPosition.y));
 			if (shown.Count == 0)
 				continue;
+			// Motion and animation, as the eye would see them.
+			if (Math.Round(go.transform.localEulerAngles.z, 1) != 0)
+				shown.Add(string.Format(CultureInfo.InvariantCulture, "rotated {0:0.#}", go.transform.localEulerAngles.z));
+			if (go.transform.localScale.x != 1)
+				shown.Add(string.Format(CultureInfo.InvariantCulture, "scaled {0:0.##}", go.transform.localScale.x));
+			if (go.GetComponent<Animator>() is Animator animator)
+				shown.Add("state " + animator.state);
 			var at = Camera.main.WorldToScreenPoint(go.transform.position);
 			Host.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0}, {2:0}): {3}", go.name, at.x, at.y, string.Join(", ", shown)));
 		}

@@ -48,8 +48,20 @@ public static class Scenes
 		menu.menuMusic = Clip("menu");
 		menu.sound = Toggle("Sound", null, -7.5f, 4, menu.onSoundToggle);
 		menu.music = Toggle("Music", null, -6.3f, 4, menu.onMusicToggle);
-		Button("Play", null, 0, -1, menu.onPlayButton);
+		Button("Play", null, 0, -1, menu.onPlayButton).gameObject.AddComponent<ButtonShake>();
 		Button("Help", null, 0, -2.5f, menu.onHelpButton);
+
+		// The hedgehog's muzzle animation ends with the event that makes it blink.
+		var hedgehog = Show("Hedgehog", "hedgehog", null, -4, -3).gameObject;
+		var animator = hedgehog.AddComponent<Animator>();
+		animator.events["Muzzle"] = "OnHedgehog";
+		animator.next["Blink"] = "Idle";
+		hedgehog.AddComponent<Hedgehog>();
+		var squirrel = Show("Squirrel", "squirrel", null, 4, -2.5f).gameObject;
+		squirrel.AddComponent<Animator>().next["Blink"] = "Idle";
+		var figure = squirrel.AddComponent<Squirrel>();
+		figure.tile = Show("SquirrelTile", "squirrel tile", squirrel.transform, 0, -0.6f).gameObject;
+		figure.head = Show("SquirrelHead", "squirrel head", squirrel.transform, 0, 0.5f).gameObject;
 		menu.fader = Fader();
 	}
 
@@ -71,6 +83,17 @@ public static class Scenes
 			map.spots[i].id = i;
 		}
 		map.hero = Show("Hero", "hero", null, 0, 0).gameObject;
+		var cloud = Show("Cloud", "cloud", null, -5, 4.3f).gameObject.AddComponent<SimpleWiggle>();
+		cloud.offsetX = 0.2f;
+		cloud.durationX = 3;
+		cloud.offsetY = 0.1f;
+		cloud.durationY = 2;
+		var bush = Show("Bush", "bush", null, 7.5f, -4.3f).gameObject.AddComponent<Wiggle>();
+		bush.offsetX = bush.offsetY = 0.1f;
+		bush.durationY = 1.3f;
+		bush.wiggleRotationZ = true;
+		bush.rotationZ = 5;
+		Show("Flag", "flag", null, -7.5f, -4.3f).gameObject.AddComponent<Tilt>().rotation = 5;
 		map.menuButton = Button("Menu", null, 7.5f, 4, map.OnMenuButton).gameObject;
 		map.dialogBlockingLayer = Layer();
 
@@ -82,8 +105,8 @@ public static class Scenes
 		levelDialog.bomb = Label("Bombs", map.dialogLevel.transform, 0, 0);
 		levelDialog.shuffle = Label("Shuffles", map.dialogLevel.transform, 1, 0);
 		levelDialog.hiScore = Label("HiScore", map.dialogLevel.transform, 1, 1);
-		Button("Play", map.dialogLevel.transform, 0, -1.5f, map.onPlayButton);
-		Button("Close", map.dialogLevel.transform, 2.5f, 2.5f, map.HideDialog);
+		Button("Play", map.dialogLevel.transform, 0, -1.5f, map.onPlayButton).gameObject.AddComponent<ButtonPop>();
+		Button("Close", map.dialogLevel.transform, 2.5f, 2.5f, map.HideDialog).gameObject.AddComponent<ButtonPop>();
 
 		map.dialogCongrats = Make("CongratsDialog", null, 0, 0);
 		Label("Congratulations", map.dialogCongrats.transform, 0, 1).text = "Congratulations!";
@@ -146,9 +169,9 @@ public static class Scenes
 		win.level = Label("WinLevel", play.dialogWin.transform, 1, 0.8f);
 		win.combo = Label("WinCombo", play.dialogWin.transform, 1, 0.2f);
 		win.total = Label("WinTotal", play.dialogWin.transform, 1, -0.6f);
-		Button("Menu", play.dialogWin.transform, -1.5f, -2, play.onMenuButton);
-		Button("Restart", play.dialogWin.transform, 0, -2, play.onRestartButton);
-		Button("Next", play.dialogWin.transform, 1.5f, -2, play.onNextButton);
+		Button("Menu", play.dialogWin.transform, -1.5f, -2, play.onMenuButton).gameObject.AddComponent<ButtonPop>();
+		Button("Restart", play.dialogWin.transform, 0, -2, play.onRestartButton).gameObject.AddComponent<ButtonPop>();
+		Button("Next", play.dialogWin.transform, 1.5f, -2, play.onNextButton).gameObject.AddComponent<ButtonPop>();
 
 		play.dialogFail = Make("FailDialog", null, 0, 0);
 		Button("Menu", play.dialogFail.transform, -1, -1, play.onMenuButton);
@@ -254,6 +277,7 @@ public static class Scenes
 		toggle.targetGraphic = Make(name + " off", toggle.transform, 0, 0).AddComponent<Image>();
 		toggle.graphic = Make(name + " on", toggle.transform, 0, 0).AddComponent<Image>();
 		toggle.onValueChanged.AddListener(onValueChanged);
+		toggle.gameObject.AddComponent<ToggleGraphicSwap>();
 		return toggle;
 	}
 

@@ -153,9 +153,11 @@ namespace UnityEngine
 			if (_ended || _time < Length)
 				return;
 			_ended = true;
-			if (events.TryGetValue(state, out var method))
+			var ended = state;
+			if (events.TryGetValue(ended, out var method))
 				Host.Send(gameObject, method);
-			if (next.TryGetValue(state, out var following))
+			// Unless the event moved it on already.
+			if (state == ended && next.TryGetValue(ended, out var following))
 				SetTrigger(following);
 		}
 	}
