@@ -156,6 +156,7 @@ public static class Scenes
 		play.gameMusic = Clip("game");
 		play.dialogBlockingLayer = Layer();
 		play.dialogPause = Make("PauseDialog", null, 0, 0);
+		Label("PauseTitle", play.dialogPause.transform, 0, 3).text = "Paused";
 		Button("Continue", play.dialogPause.transform, 0, 1, play.onContinueButton);
 		Button("Restart", play.dialogPause.transform, 0, 0, play.onRestartButton);
 		Button("Menu", play.dialogPause.transform, 0, -1, play.onMenuButton);
@@ -163,6 +164,7 @@ public static class Scenes
 		play.music = Toggle("Music", play.dialogPause.transform, 0.6f, -2.2f, play.onMusicToggle);
 
 		play.dialogWin = Make("WinDialog", null, 0, 0);
+		Label("WinTitle", play.dialogWin.transform, 0, 3).text = "Level cleared";
 		var win = play.dialogWin.AddComponent<WinDialog>();
 		win.score = Label("WinScore", play.dialogWin.transform, 1, 2);
 		win.time = Label("WinTime", play.dialogWin.transform, 1, 1.4f);
@@ -174,6 +176,7 @@ public static class Scenes
 		Button("Next", play.dialogWin.transform, 1.5f, -2, play.onNextButton).gameObject.AddComponent<ButtonPop>();
 
 		play.dialogFail = Make("FailDialog", null, 0, 0);
+		Label("FailTitle", play.dialogFail.transform, 0, 3).text = "Time is up";
 		Button("Menu", play.dialogFail.transform, -1, -1, play.onMenuButton);
 		Button("Restart", play.dialogFail.transform, 1, -1, play.onRestartButton);
 
@@ -217,13 +220,13 @@ public static class Scenes
 	}
 
 	// Sets a field that the scene serializes, private ones too.
-	static T Set<T>(T target, string field, object value)
+	static void Set(object target, string field, object value)
 	{
 		for (var type = target.GetType(); type != null; type = type.BaseType)
 			if (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo info)
 			{
 				info.SetValue(target, value);
-				return target;
+				return;
 			}
 		throw new System.MissingFieldException(field);
 	}
