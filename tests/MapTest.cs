@@ -1,11 +1,8 @@
-using TMPro;
 using UnityEngine;
 using Xunit;
 
 public class MapTest : WorldTest
 {
-	static string Text(string name) { return Find(name).GetComponent<TMP_Text>().text; }
-
 	[Fact]
 	public void MapShowsScoredSpotsAndClickedLevelAndLeavesForTheMenu()
 	{

@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,8 +23,6 @@ public class PlayTest : WorldTest
 	}
 
 	static Tile At(int row, int column) { return Tiles().Single(t => t.GridY == row && t.GridX == column); }
-
-	static string Text(string name) { return Find(name).GetComponent<Text>()?.text ?? Find(name).GetComponent<TMP_Text>().text; }
 
 	static int Active(string prefix) { return Host.Objects.Count(go => go.name.StartsWith(prefix) && go.activeInHierarchy); }
 

@@ -41,6 +41,11 @@ public abstract class WorldTest : IDisposable
 		return Host.Objects.Last(go => go.name == name);
 	}
 
+	protected static string Text(string name)
+	{
+		return Find(name).GetComponent<UnityEngine.UI.Text>()?.text ?? Find(name).GetComponent<TMPro.TMP_Text>().text;
+	}
+
 	protected void ClickOn(string name) { Click(Find(name)); }
 
 	protected void Click(Component component) { Click(component.gameObject); }
