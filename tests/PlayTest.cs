@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PlayTest : WorldTest
