@@ -202,9 +202,9 @@ public static class Scenes
 
 	static GameObject Marker(string name, string art, float width, float height)
 	{
-		var renderer = Show(name, art, null, 0, 0);
-		renderer.sprite.bounds.size = new Vector3(width, height, 0);
-		return renderer.gameObject;
+		var go = Make(name, null, 0, 0);
+		go.AddComponent<SpriteRenderer>().sprite = Art(art, width, height);
+		return go;
 	}
 
 	// An icon with a count under it; a button when it has a handler.
