@@ -99,6 +99,9 @@ public class Board : MonoBehaviour {
 		int t1 = (int)_levelTime;
 		_levelTime = Mathf.Max(_levelTime - Time.deltaTime, 0);
 		guiPanel.timeBar.SetPercent(_levelTime / _levelTimeMax);
+		if(_hintOn && (_hintTime -= Time.deltaTime) <= 0) {
+			clearHintHighlights();
+		}
 		
 		// The time is clamped at zero above, so this exact comparison holds; fail() guards itself
 		// against repeat calls.
@@ -249,7 +252,7 @@ public class Board : MonoBehaviour {
 			randomOrder[i * 2 + 1] = type;
 			tileTypes[ro] = tileTypes[r];
 			tileTypes[r] = type;
-			if((r--) < 0) r = _tileFactory.TilesCount - 1;
+			if(--r < 0) r = _tileFactory.TilesCount - 1;
 		}
 
 		_tiles = new List<Tile>(_tilesCount);
@@ -836,6 +839,7 @@ public class Board : MonoBehaviour {
 					bombExRef.Explode();
 				}
 				clearPair(_nextMatch[0], _nextMatch[1]);
+				_selectedTile = null;
 			}
 		}
 	}
@@ -845,6 +849,7 @@ public class Board : MonoBehaviour {
 		if(_levelShuffle > 0) {
 			_shuffleRunning = true;
 			clearHighlights();
+			_selectedTile = null;
 			clearHintHighlights();
 			_levelShuffle--;
 			guiPanel.bonusShuffle.SetText(_levelShuffle.ToString());

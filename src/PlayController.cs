@@ -46,7 +46,9 @@ public class PlayController : MonoBehaviour {
 	private void Update() {
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			if (dialogPause.activeSelf) {
-				HideDialog();
+				HideDialog(() => {
+					board.setPause(false);
+				});
 			} else if (!dialogWin.activeSelf && !dialogFail.activeSelf && !dialogPause.activeSelf) {
 				showPauseDialog();
 			}

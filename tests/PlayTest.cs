@@ -65,6 +65,12 @@ public class PlayTest : WorldTest
 		Assert.Equal(tiles.Length - 2, Tiles().Length);
 		Assert.Equal("00100", Text("ScoreCount"));
 		Assert.Contains("sound: match", Output.ToString());
+
+		// A full board holds more pairs than there are tile kinds, so kinds come round again.
+		LevelDefs.levelDefs[0] = new Level(90, 0, 0, 0, Enumerable.Repeat(new string('#', 15), 8).ToArray());
+		Run("press Pause", "wait 0.5", "press Restart", "wait 2");
+		Assert.Equal(120, Tiles().Length);
+		Assert.All(Tiles().GroupBy(t => t.value), kind => Assert.Equal(0, kind.Count() % 2));
 	}
 
 	[Fact]
@@ -229,6 +235,17 @@ public class PlayTest : WorldTest
 		Assert.Equal(cells.Values.OrderBy(c => c), Tiles().Select(t => (t.GridX, t.GridY)).OrderBy(c => c));
 		Assert.Contains(Tiles(), t => cells[t] != (t.GridX, t.GridY));
 		Assert.True(MatchAPair());
+
+		// One kind left: the bomb takes the selected first tile (never the last), so a click on the last
+		// during the explosion selects it instead of joining it with the tile that goes.
+		foreach (var tile in Tiles())
+			tile.value = 1;
+		Click(Tiles()[0]);
+		Run("press Bomb");
+		Click(Tiles().Last());
+		Run("wait 0.3");
+		Assert.Equal(6, Tiles().Length);
+		Assert.True(Find("Highlight1").activeSelf);
 	}
 
 	[Fact]
@@ -262,7 +279,10 @@ public class PlayTest : WorldTest
 
 		Run("key Escape", "wait 0.5");
 		Assert.True(Find("PauseDialog").activeSelf);
-		Run("key Escape", "wait 0.5", "pause on", "wait 0.5");
+		paused = bar.anchoredPosition.y;
+		Run("key Escape", "wait 1");
+		Assert.True(bar.anchoredPosition.y < paused);
+		Run("pause on", "wait 0.5");
 		Assert.True(Find("PauseDialog").activeSelf);
 
 		var tiles = Tiles();
