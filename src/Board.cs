@@ -305,6 +305,7 @@ public class Board : MonoBehaviour {
 	void clearHighlights() {
 		highlights[0].SetActive(false);
 		highlights[1].SetActive(false);
+		_selectedTile = null;
 	}
 
 	void clearHintHighlights() {
@@ -839,7 +840,6 @@ public class Board : MonoBehaviour {
 					bombExRef.Explode();
 				}
 				clearPair(_nextMatch[0], _nextMatch[1]);
-				_selectedTile = null;
 			}
 		}
 	}
@@ -849,7 +849,6 @@ public class Board : MonoBehaviour {
 		if(_levelShuffle > 0) {
 			_shuffleRunning = true;
 			clearHighlights();
-			_selectedTile = null;
 			clearHintHighlights();
 			_levelShuffle--;
 			guiPanel.bonusShuffle.SetText(_levelShuffle.ToString());
