@@ -1,5 +1,5 @@
-// Stand-in for SmartLocalization's LanguageManager: the supported languages are English, the
-// default, and Czech; the device's language is the system's UI language.
+// Stand-in for SmartLocalization's LanguageManager: the supported languages are English and
+// Czech; the device's language is the system's UI language.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -18,8 +18,6 @@ namespace SmartLocalization
 		static readonly string[] Supported = { "en", "cs" };
 		static LanguageManager _instance;
 		static bool _dontDestroyOnLoad;
-
-		SmartCultureInfo _currentCulture = new SmartCultureInfo(Supported[0]);
 
 		public static LanguageManager Instance
 		{
@@ -51,7 +49,6 @@ namespace SmartLocalization
 
 		public void ChangeLanguage(SmartCultureInfo culture)
 		{
-			_currentCulture = culture;
 			Host.Out.WriteLine("language: " + culture.languageCode);
 		}
 	}

@@ -125,7 +125,6 @@ namespace UnityEngine
 		public Dictionary<string, string> events = new Dictionary<string, string>();
 		public Dictionary<string, float> lengths = new Dictionary<string, float>();
 
-		readonly Dictionary<string, int> _integers = new Dictionary<string, int>();
 		float _time;
 		bool _ended;
 
@@ -138,7 +137,8 @@ namespace UnityEngine
 			_ended = false;
 		}
 
-		public void SetInteger(string name, int value) { _integers[name] = value; }
+		// No state here reads a parameter: the value is dropped.
+		public void SetInteger(string name, int value) { }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

@@ -79,14 +79,11 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Audio
 {
-	// Keeps each value set and writes it as a line.
+	// Writes each value set as a line.
 	public class AudioMixer : Object
 	{
-		readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-
 		public bool SetFloat(string name, float value)
 		{
-			_values[name] = value;
 			Host.Out.WriteLine("mixer: " + name + " = " + value);
 			return true;
 		}
