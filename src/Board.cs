@@ -507,7 +507,7 @@ public class Board : MonoBehaviour {
 			_path[0].x = (float)aX1;
 			_path[0].y = (float)aY1;
 		}
-		for(int i = aX1 + 1; i < 17 && _level[aY1, i] == 0; i++) {
+		for(int i = aX1 + 1; i < BOARD_X && _level[aY1, i] == 0; i++) {
 			if(getPath2(i, aY1, aX2, aY2, aFillPath, 1))
 				return true;
 		}
@@ -515,7 +515,7 @@ public class Board : MonoBehaviour {
 			if(getPath2(i, aY1, aX2, aY2, aFillPath, 1))
 				return true;
 		}
-		for(int i = aY1 + 1; i < 10 && _level[i, aX1] == 0; i++) {
+		for(int i = aY1 + 1; i < BOARD_Y && _level[i, aX1] == 0; i++) {
 			if(getPath2(aX1, i, aX2, aY2, aFillPath, 1))
 				return true;
 		}
