@@ -227,7 +227,7 @@ public class Board : MonoBehaviour {
 		_levelHints = levelData.hint;
 		guiPanel.bonusHint.SetText(_levelHints.ToString());
 		_levelBombs = levelData.bomb;
-		guiPanel.bonusBomb.SetText(_levelBombs.ToString());;
+		guiPanel.bonusBomb.SetText(_levelBombs.ToString());
 		_levelShuffle = levelData.shuffle;
 		guiPanel.bonusShuffle.SetText(_levelShuffle.ToString());
 	}
@@ -473,10 +473,10 @@ public class Board : MonoBehaviour {
 		}
 		else return false;
 		if(aFillPath) {
-			_path[aAt].x = (float)aX1;
-			_path[aAt].y = (float)aY1;
-			_path[aAt+1].x = (float)aX2;
-			_path[aAt+1].y = (float)aY2;
+			_path[aAt].x = aX1;
+			_path[aAt].y = aY1;
+			_path[aAt+1].x = aX2;
+			_path[aAt+1].y = aY2;
 			_path[aAt+2].x = -1;
 		}
 		return true;
@@ -484,8 +484,8 @@ public class Board : MonoBehaviour {
 
 	bool getPath2(int aX1, int aY1, int aX2, int aY2, bool aFillPath = true, int aAt = 0) {
 		if(aX1 == aX2 || aY1 == aY2) return false;
-		_path[aAt].x = (float)aX1;
-		_path[aAt].y = (float)aY1;
+		_path[aAt].x = aX1;
+		_path[aAt].y = aY1;
 
 		// The corner cell must be empty because the segment checks skip their end cells.
 		if(_level[aY1, aX2] == 0 && getPath1(aX1, aY1, aX2, aY1, false) &&
@@ -504,8 +504,8 @@ public class Board : MonoBehaviour {
 	/// </summary>
 	bool getPath3(int aX1, int aY1, int aX2, int aY2, bool aFillPath = true) {
 		if(aFillPath) {
-			_path[0].x = (float)aX1;
-			_path[0].y = (float)aY1;
+			_path[0].x = aX1;
+			_path[0].y = aY1;
 		}
 		for(int i = aX1 + 1; i < BOARD_X && _level[aY1, i] == 0; i++) {
 			if(getPath2(i, aY1, aX2, aY2, aFillPath, 1))
