@@ -14,8 +14,6 @@ public class MusicPlayer : Singleton<MusicPlayer> {
 	protected override void Awake()
 	{
 		base.Awake();
-		int id = GetInstanceID();
-		int tid = Instance.GetInstanceID();
 	}
 
 	//---------------------------------------------------------------
