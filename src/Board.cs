@@ -570,7 +570,7 @@ public class Board : MonoBehaviour {
 		_level[aTile.GridY, aTile.GridX] = 0;
 	}
 
-	int gettileIndex(Tile aStone) {
+	int getTileIndex(Tile aStone) {
 		for(int i = 0; i < _tiles.Count; i++)
 			if(_tiles[i] == aStone)
 				return i;
